@@ -3,13 +3,6 @@ using System.Collections.Generic;
 
 namespace LogViewer
 {
-    /// <summary>
-    /// Each value is its own bit, so a set of visible columns is one value combined with bitwise
-    /// or.
-    /// </summary>
-    [Flags]
-    public enum Columns { Timestamp=1, Level=2, Message=4, Source=8, StackTrace=16, Thread=32, Ndc=64 };
-
     public class ColumnDetails
     {
         private readonly IDictionary<Columns, int> columnWidth = new Dictionary<Columns, int>();

@@ -3,22 +3,19 @@ using System;
 namespace LogViewer
 {
 	/// <summary>
-	/// Columns which can be displayed and exported
+	/// Columns which can be displayed and exported. Each value is its own bit, so a set of visible
+	/// columns is one value combined with bitwise or.
 	/// </summary>
 	[Flags]
 	public enum Columns : int
 	{
-		/// <summary>
-		/// Timestamp is zero, so it has no bit of its own and a flag test cannot tell it apart from
-		/// no column at all.
-		/// </summary>
-		Timestamp = 0,
-		Level = 1,
-		Message = 2,
-		Source = 4,
-		StackTrace = 8,
-		Thread = 16,
-		Ndc = 32,
-		TimestampAsLong = 64
+		Timestamp = 1,
+		Level = 2,
+		Message = 4,
+		Source = 8,
+		StackTrace = 16,
+		Thread = 32,
+		Ndc = 64,
+		TimestampAsLong = 128
 	}
 }

@@ -4,12 +4,6 @@ using System.Linq;
 
 namespace LogViewer
 {
-    // Basic methods that all filters must implement
-    public interface ISingleFilter
-    {
-        bool Matches(LogEvent evt);
-    }
-
     // Default filters
 
     public class TrueFilter : ISingleFilter

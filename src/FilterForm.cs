@@ -34,8 +34,8 @@ namespace LogViewer
 		void DisplayEmptyFilter()
 		{
 			drpLevel.Items.Clear();
-			// Level.None is never offered as a choice.
-			foreach(Level level in Enum.GetValues(typeof(Level)).Cast<Level>().Where(level=>level!=Level.None))
+			// Level.Unknown is never offered as a choice.
+			foreach(Level level in Enum.GetValues(typeof(Level)).Cast<Level>().Where(level=>level!=Level.Unknown))
 				drpLevel.Items.Add(level);
 			drpLevel.SelectedItem = Level.Debug;
 
