@@ -241,7 +241,7 @@ namespace LogViewer
                     }
 
                     // check this is a pinsafe file with events
-                    if (reader.Name.Equals("eventSet") && ! reader.ReadToDescendant("event", LOG4J_NAMESPACE))
+                    if (reader.LocalName.Equals("eventSet") && ! reader.ReadToDescendant("event", LOG4J_NAMESPACE))
                     {
                         errors.Add("No Events found");
                         return false;
