@@ -14,7 +14,7 @@ namespace LogViewer
 			InitializeComponent();
 		}
 		
-		List<string> Files
+		public List<string> Files
 		{
 			// Returns only the selected entries, not every listed file.
 			get{return lstFiles.SelectedItems.Cast<string>().ToList();}
@@ -117,6 +117,7 @@ namespace LogViewer
 			// 
 			// btnOpen
 			// 
+			this.btnOpen.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.btnOpen.Location = new System.Drawing.Point(40, 213);
 			this.btnOpen.Name = "btnOpen";
 			this.btnOpen.Size = new System.Drawing.Size(75, 23);
