@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Windows.Forms;
+using LogViewer.Properties;
 
 namespace LogViewer
 {
@@ -19,6 +22,7 @@ namespace LogViewer
 			InitializeComponent();
 			this.Text = Properties.Resources.RenreTra_log;
 			this.args = args;
+			ShowRecentFiles();
 		}
 
 		/// <summary>
@@ -51,7 +55,8 @@ namespace LogViewer
 		}
 
 		/// <summary>
-		/// Opens all the paths into one new event list window and parses them together.
+		/// Opens all the paths into one new event list window and parses them together. A zip
+		/// archive's entries are chosen in FileListForm, and "archive.zip#entry" opens that entry.
 		/// </summary>
 		public void OpenFiles(IEnumerable<string> paths)
 		{
@@ -59,15 +64,141 @@ namespace LogViewer
 			// Shown before parsing, so the grid makes its rows and numbers them.
 			child.Show();
 			List<string> opened = new List<string>();
-			foreach (string path in paths)
+			foreach (string path in paths.SelectMany(ChooseEntries))
 			{
-				if (child.OpenFile(path))
+				if (Open(child, path))
 				{
 					opened.Add(Path.GetFileName(path));
+					AddRecentFile(Path.GetFullPath(path));
 				}
+				else
+				{
+					MessageBox.Show(this, "Unable to open " + path, "Open", MessageBoxButtons.OK, MessageBoxIcon.Error);
+				}
+			}
+			if (opened.Count == 0)
+			{
+				child.Close();
+				return;
 			}
 			child.Text = string.Join(", ", opened);
 			child.ParseEvents(new EventList());
+		}
+
+		/// <summary>
+		/// A zip archive gives the entries chosen from it, as "archive.zip#entry"; any other path
+		/// is itself.
+		/// </summary>
+		private IEnumerable<string> ChooseEntries(string path)
+		{
+			if (!path.EndsWith(".zip", StringComparison.OrdinalIgnoreCase) || !File.Exists(path))
+			{
+				return new[] { path };
+			}
+			using (ZipArchive zip = ZipFile.OpenRead(path))
+			using (FileListForm chooser = new FileListForm())
+			{
+				chooser.Files = zip.Entries.Select(entry => entry.FullName).ToList();
+				if (chooser.ShowDialog(this) != DialogResult.OK)
+				{
+					return new string[0];
+				}
+				return chooser.Files.Select(entry => path + "#" + entry).ToList();
+			}
+		}
+
+		private static bool Open(EventListForm child, string path)
+		{
+			int zipEnd = path.IndexOf(".zip#", StringComparison.OrdinalIgnoreCase);
+			if (zipEnd < 0)
+			{
+				return child.OpenFile(path);
+			}
+			string archive = path.Substring(0, zipEnd + 4);
+			string entry = path.Substring(zipEnd + 5);
+			if (!File.Exists(archive))
+			{
+				return false;
+			}
+			using (ZipArchive zip = ZipFile.OpenRead(archive))
+			{
+				return child.OpenZipEntry(zip.GetEntry(entry), entry);
+			}
+		}
+
+		/// <summary>
+		/// The recent files, oldest first, as RecentForm takes them.
+		/// </summary>
+		private static StringCollection RecentFiles
+		{
+			get
+			{
+				if (Settings.Default.RecentFiles == null)
+				{
+					Settings.Default.RecentFiles = new StringCollection();
+				}
+				return Settings.Default.RecentFiles;
+			}
+		}
+
+		/// <summary>
+		/// A path already in the list moves to the newest place.
+		/// </summary>
+		private void AddRecentFile(string path)
+		{
+			RecentFiles.Remove(path);
+			RecentFiles.Add(path);
+			SaveRecentFiles();
+		}
+
+		private void SaveRecentFiles()
+		{
+			Settings.Default.Save();
+			ShowRecentFiles();
+		}
+
+		private void ShowRecentFiles()
+		{
+			mnuRecentFiles.DropDownItems.Clear();
+			foreach (string path in RecentFiles.Cast<string>().Reverse())
+			{
+				mnuRecentFiles.DropDownItems.Add(path, null, (sender, e) => OpenFiles(new[] { path }));
+			}
+		}
+
+		void MnuOpenClick(object sender, EventArgs e)
+		{
+			if (openFileDialog.ShowDialog(this) == DialogResult.OK)
+			{
+				OpenFiles(openFileDialog.FileNames);
+			}
+		}
+
+		void MnuPasteClick(object sender, EventArgs e)
+		{
+			EventListForm child = new EventListForm(this);
+			child.Text = "Clipboard";
+			child.Show();
+			child.PasteEvents(child.DynamicallyAddTabsForEachFileOpened("Clipboard"));
+		}
+
+		void MnuEditRecentClick(object sender, EventArgs e)
+		{
+			using (RecentForm form = new RecentForm())
+			{
+				form.RecentItems = RecentFiles.Cast<string>().ToList();
+				if (form.ShowDialog(this) == DialogResult.OK)
+				{
+					Settings.Default.RecentFiles = new StringCollection();
+					Settings.Default.RecentFiles.AddRange(form.RecentItems.ToArray());
+					SaveRecentFiles();
+				}
+			}
+		}
+
+		void MnuExitClick(object sender, EventArgs e)
+		{
+			Close();
 		}
 
 		public void ExportEvents(IEventExporter exporter, string filename, bool selectedOnly)
@@ -102,20 +233,103 @@ namespace LogViewer
 			}
 		}
 
+		private System.Windows.Forms.MenuStrip menuStrip;
+		private System.Windows.Forms.ToolStripMenuItem mnuFile;
+		private System.Windows.Forms.ToolStripMenuItem mnuOpen;
+		private System.Windows.Forms.ToolStripMenuItem mnuPaste;
+		private System.Windows.Forms.ToolStripMenuItem mnuRecentFiles;
+		private System.Windows.Forms.ToolStripMenuItem mnuEditRecent;
+		private System.Windows.Forms.ToolStripSeparator mnuFileSeparator;
+		private System.Windows.Forms.ToolStripMenuItem mnuExit;
+		private System.Windows.Forms.OpenFileDialog openFileDialog;
 		private void InitializeComponent()
 		{
+			this.menuStrip = new System.Windows.Forms.MenuStrip();
+			this.mnuFile = new System.Windows.Forms.ToolStripMenuItem();
+			this.mnuOpen = new System.Windows.Forms.ToolStripMenuItem();
+			this.mnuPaste = new System.Windows.Forms.ToolStripMenuItem();
+			this.mnuRecentFiles = new System.Windows.Forms.ToolStripMenuItem();
+			this.mnuEditRecent = new System.Windows.Forms.ToolStripMenuItem();
+			this.mnuFileSeparator = new System.Windows.Forms.ToolStripSeparator();
+			this.mnuExit = new System.Windows.Forms.ToolStripMenuItem();
+			this.openFileDialog = new System.Windows.Forms.OpenFileDialog();
+			this.menuStrip.SuspendLayout();
 			this.SuspendLayout();
+			// 
+			// menuStrip
+			// 
+			this.menuStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+			this.mnuFile});
+			this.menuStrip.Location = new System.Drawing.Point(0, 0);
+			this.menuStrip.Name = "menuStrip";
+			this.menuStrip.Size = new System.Drawing.Size(700, 24);
+			this.menuStrip.TabIndex = 0;
+			// 
+			// mnuFile
+			// 
+			this.mnuFile.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+			this.mnuOpen,
+			this.mnuPaste,
+			this.mnuRecentFiles,
+			this.mnuEditRecent,
+			this.mnuFileSeparator,
+			this.mnuExit});
+			this.mnuFile.Name = "mnuFile";
+			this.mnuFile.Text = "&File";
+			// 
+			// mnuOpen
+			// 
+			this.mnuOpen.Name = "mnuOpen";
+			this.mnuOpen.Text = "&Open...";
+			this.mnuOpen.Click += new System.EventHandler(this.MnuOpenClick);
+			// 
+			// mnuPaste
+			// 
+			this.mnuPaste.Name = "mnuPaste";
+			this.mnuPaste.Text = "&Paste";
+			this.mnuPaste.Click += new System.EventHandler(this.MnuPasteClick);
+			// 
+			// mnuRecentFiles
+			// 
+			this.mnuRecentFiles.Name = "mnuRecentFiles";
+			this.mnuRecentFiles.Text = "&Recent Files";
+			// 
+			// mnuEditRecent
+			// 
+			this.mnuEditRecent.Name = "mnuEditRecent";
+			this.mnuEditRecent.Text = "&Edit Recent Files...";
+			this.mnuEditRecent.Click += new System.EventHandler(this.MnuEditRecentClick);
+			// 
+			// mnuFileSeparator
+			// 
+			this.mnuFileSeparator.Name = "mnuFileSeparator";
+			// 
+			// mnuExit
+			// 
+			this.mnuExit.Name = "mnuExit";
+			this.mnuExit.Text = "E&xit";
+			this.mnuExit.Click += new System.EventHandler(this.MnuExitClick);
+			// 
+			// openFileDialog
+			// 
+			this.openFileDialog.Filter = "Log files|*.log*;*.xml|Zip archives|*.zip|All files|*.*";
+			this.openFileDialog.Multiselect = true;
 			// 
 			// MainForm
 			// 
 			this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-			this.ClientSize = new System.Drawing.Size(700, 740);
+			this.ClientSize = new System.Drawing.Size(700, 764);
+			this.Controls.Add(this.menuStrip);
 			this.IsMdiContainer = true;
+			this.MainMenuStrip = this.menuStrip;
 			this.Name = "MainForm";
 			this.Text = "MainForm";
 			this.Load += new System.EventHandler(this.MainFormLoad);
+			this.menuStrip.ResumeLayout(false);
+			this.menuStrip.PerformLayout();
 			this.ResumeLayout(false);
+			this.PerformLayout();
 		}
 	}
 }
