@@ -10,7 +10,7 @@ namespace LogViewer
 	/// https://tools.ietf.org/html/rfc4180
 	///
 	/// </summary>
-	public class CSVTextExporter : TextEventExporter
+	public class CSVTextExporter : TextEventExporter, IEventExporter
 	{
 		protected override void StartExport(TextWriter writer, EventList events, ColumnDetails columns)
 		{

@@ -72,8 +72,7 @@ namespace LogViewer
 			filter.Append("|");
 			filter.Append(exporter.Filter);
 
-			// The save dialog filter is "Description|Filter" with its last character left off.
-			saveFileDialog.Filter = filter.ToString(0, filter.Length - 1);
+			saveFileDialog.Filter = filter.ToString();
 
 			if (saveFileDialog.ShowDialog(this) != DialogResult.OK)
 				return;
