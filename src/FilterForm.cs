@@ -73,6 +73,8 @@ namespace LogViewer
 			else if(filter is DateFilter)
 			{
 				DateFilter f = (DateFilter)filter;
+				startDate = f.StartDate;
+				endDate = f.EndDate;
 				// A bound equal to MinValue or MaxValue is shown as unchecked with the empty-date
 				// text.
 				cbStartDate.Checked = f.StartDate!=DateTime.MinValue;
