@@ -15,6 +15,10 @@ namespace LogViewer
 	/// </summary>
 	public class MainForm : Form
 	{
+		private FilterForm filterForm;
+		private SortForm sortForm;
+		private FindForm findForm;
+
 		private readonly string[] args;
 
 		public MainForm(string[] args)
@@ -83,6 +87,7 @@ namespace LogViewer
 			}
 			child.Text = string.Join(", ", opened);
 			child.ParseEvents(new EventList());
+			child.ShowSeconds(mnuShowSeconds.Checked);
 		}
 
 		/// <summary>
@@ -180,6 +185,7 @@ namespace LogViewer
 			child.Text = "Clipboard";
 			child.Show();
 			child.PasteEvents(child.DynamicallyAddTabsForEachFileOpened("Clipboard"));
+			child.ShowSeconds(mnuShowSeconds.Checked);
 		}
 
 		void MnuEditRecentClick(object sender, EventArgs e)
@@ -199,6 +205,103 @@ namespace LogViewer
 		void MnuExitClick(object sender, EventArgs e)
 		{
 			Close();
+		}
+
+		void MnuExportClick(object sender, EventArgs e)
+		{
+			if (ActiveList == null)
+			{
+				return;
+			}
+			using (ExportForm form = new ExportForm(this))
+			{
+				form.AllowSelected = ActiveList.SelectedEventCount > 0;
+				form.ShowDialog(this);
+			}
+		}
+
+		void MnuFilterClick(object sender, EventArgs e)
+		{
+			if (ActiveList == null)
+			{
+				return;
+			}
+			if (filterForm == null)
+			{
+				filterForm = new FilterForm(this);
+			}
+			filterForm.Filter = ActiveList.EventFilter;
+			filterForm.Show();
+		}
+
+		void MnuSortClick(object sender, EventArgs e)
+		{
+			if (ActiveList == null)
+			{
+				return;
+			}
+			if (sortForm == null)
+			{
+				sortForm = new SortForm(this);
+			}
+			sortForm.EventSorter = ActiveList.Sorter;
+			sortForm.Show();
+		}
+
+		void MnuFindClick(object sender, EventArgs e)
+		{
+			if (ActiveList == null)
+			{
+				return;
+			}
+			if (findForm == null)
+			{
+				findForm = new FindForm(this);
+			}
+			findForm.Show();
+		}
+
+		/// <summary>
+		/// The columns chosen go to the active window, or a copy of them to each open one.
+		/// </summary>
+		void MnuColumnsClick(object sender, EventArgs e)
+		{
+			EventListForm active = ActiveList;
+			if (active == null)
+			{
+				return;
+			}
+			using (ColumnsForm form = new ColumnsForm())
+			{
+				form.SetColumns(active.ColumnList);
+				if (form.ShowDialog(this) != DialogResult.OK)
+				{
+					return;
+				}
+				ColumnDetails chosen = form.GetColumns();
+				if (!form.ApplyToAll)
+				{
+					active.ColumnList = chosen;
+					return;
+				}
+				foreach (EventListForm list in Lists(true))
+				{
+					list.ColumnList = new ColumnDetails(chosen);
+				}
+			}
+		}
+
+		void MnuShowSecondsClick(object sender, EventArgs e)
+		{
+			foreach (EventListForm list in Lists(true))
+			{
+				list.ShowSeconds(mnuShowSeconds.Checked);
+			}
+		}
+
+		void MnuHelpClick(object sender, EventArgs e)
+		{
+			new HelpForm().Show(this);
 		}
 
 		public void ExportEvents(IEventExporter exporter, string filename, bool selectedOnly)
@@ -240,7 +343,17 @@ namespace LogViewer
 		private System.Windows.Forms.ToolStripMenuItem mnuRecentFiles;
 		private System.Windows.Forms.ToolStripMenuItem mnuEditRecent;
 		private System.Windows.Forms.ToolStripSeparator mnuFileSeparator;
+		private System.Windows.Forms.ToolStripMenuItem mnuExport;
+		private System.Windows.Forms.ToolStripSeparator mnuExportSeparator;
 		private System.Windows.Forms.ToolStripMenuItem mnuExit;
+		private System.Windows.Forms.ToolStripMenuItem mnuView;
+		private System.Windows.Forms.ToolStripMenuItem mnuFilter;
+		private System.Windows.Forms.ToolStripMenuItem mnuSort;
+		private System.Windows.Forms.ToolStripMenuItem mnuFind;
+		private System.Windows.Forms.ToolStripMenuItem mnuColumns;
+		private System.Windows.Forms.ToolStripMenuItem mnuShowSeconds;
+		private System.Windows.Forms.ToolStripMenuItem mnuHelp;
+		private System.Windows.Forms.ToolStripMenuItem mnuHelpContents;
 		private System.Windows.Forms.OpenFileDialog openFileDialog;
 		private void InitializeComponent()
 		{
@@ -251,7 +364,17 @@ namespace LogViewer
 			this.mnuRecentFiles = new System.Windows.Forms.ToolStripMenuItem();
 			this.mnuEditRecent = new System.Windows.Forms.ToolStripMenuItem();
 			this.mnuFileSeparator = new System.Windows.Forms.ToolStripSeparator();
+			this.mnuExport = new System.Windows.Forms.ToolStripMenuItem();
+			this.mnuExportSeparator = new System.Windows.Forms.ToolStripSeparator();
 			this.mnuExit = new System.Windows.Forms.ToolStripMenuItem();
+			this.mnuView = new System.Windows.Forms.ToolStripMenuItem();
+			this.mnuFilter = new System.Windows.Forms.ToolStripMenuItem();
+			this.mnuSort = new System.Windows.Forms.ToolStripMenuItem();
+			this.mnuFind = new System.Windows.Forms.ToolStripMenuItem();
+			this.mnuColumns = new System.Windows.Forms.ToolStripMenuItem();
+			this.mnuShowSeconds = new System.Windows.Forms.ToolStripMenuItem();
+			this.mnuHelp = new System.Windows.Forms.ToolStripMenuItem();
+			this.mnuHelpContents = new System.Windows.Forms.ToolStripMenuItem();
 			this.openFileDialog = new System.Windows.Forms.OpenFileDialog();
 			this.menuStrip.SuspendLayout();
 			this.SuspendLayout();
@@ -259,7 +382,9 @@ namespace LogViewer
 			// menuStrip
 			// 
 			this.menuStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
-			this.mnuFile});
+			this.mnuFile,
+			this.mnuView,
+			this.mnuHelp});
 			this.menuStrip.Location = new System.Drawing.Point(0, 0);
 			this.menuStrip.Name = "menuStrip";
 			this.menuStrip.Size = new System.Drawing.Size(700, 24);
@@ -273,6 +398,8 @@ namespace LogViewer
 			this.mnuRecentFiles,
 			this.mnuEditRecent,
 			this.mnuFileSeparator,
+			this.mnuExport,
+			this.mnuExportSeparator,
 			this.mnuExit});
 			this.mnuFile.Name = "mnuFile";
 			this.mnuFile.Text = "&File";
@@ -304,11 +431,76 @@ namespace LogViewer
 			// 
 			this.mnuFileSeparator.Name = "mnuFileSeparator";
 			// 
+			// mnuExport
+			// 
+			this.mnuExport.Name = "mnuExport";
+			this.mnuExport.Text = "Ex&port...";
+			this.mnuExport.Click += new System.EventHandler(this.MnuExportClick);
+			// 
+			// mnuExportSeparator
+			// 
+			this.mnuExportSeparator.Name = "mnuExportSeparator";
+			// 
 			// mnuExit
 			// 
 			this.mnuExit.Name = "mnuExit";
 			this.mnuExit.Text = "E&xit";
 			this.mnuExit.Click += new System.EventHandler(this.MnuExitClick);
+			// 
+			// mnuView
+			// 
+			this.mnuView.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+			this.mnuFilter,
+			this.mnuSort,
+			this.mnuFind,
+			this.mnuColumns,
+			this.mnuShowSeconds});
+			this.mnuView.Name = "mnuView";
+			this.mnuView.Text = "&View";
+			// 
+			// mnuFilter
+			// 
+			this.mnuFilter.Name = "mnuFilter";
+			this.mnuFilter.Text = "F&ilter...";
+			this.mnuFilter.Click += new System.EventHandler(this.MnuFilterClick);
+			// 
+			// mnuSort
+			// 
+			this.mnuSort.Name = "mnuSort";
+			this.mnuSort.Text = "&Sort...";
+			this.mnuSort.Click += new System.EventHandler(this.MnuSortClick);
+			// 
+			// mnuFind
+			// 
+			this.mnuFind.Name = "mnuFind";
+			this.mnuFind.Text = "&Find...";
+			this.mnuFind.Click += new System.EventHandler(this.MnuFindClick);
+			// 
+			// mnuColumns
+			// 
+			this.mnuColumns.Name = "mnuColumns";
+			this.mnuColumns.Text = "&Columns...";
+			this.mnuColumns.Click += new System.EventHandler(this.MnuColumnsClick);
+			// 
+			// mnuShowSeconds
+			// 
+			this.mnuShowSeconds.CheckOnClick = true;
+			this.mnuShowSeconds.Name = "mnuShowSeconds";
+			this.mnuShowSeconds.Text = "Show S&econds";
+			this.mnuShowSeconds.Click += new System.EventHandler(this.MnuShowSecondsClick);
+			// 
+			// mnuHelp
+			// 
+			this.mnuHelp.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+			this.mnuHelpContents});
+			this.mnuHelp.Name = "mnuHelp";
+			this.mnuHelp.Text = "&Help";
+			// 
+			// mnuHelpContents
+			// 
+			this.mnuHelpContents.Name = "mnuHelpContents";
+			this.mnuHelpContents.Text = "&Help...";
+			this.mnuHelpContents.Click += new System.EventHandler(this.MnuHelpClick);
 			// 
 			// openFileDialog
 			// 
