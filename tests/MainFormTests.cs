@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Specialized;
 using System.IO;
 using System.IO.Compression;
@@ -150,6 +151,17 @@ namespace LogViewer.Tests
 					Assert.Equal(new[] { zip + "#pinsafe.log.2" }, Settings.Default.RecentFiles.Cast<string>());
 					Assert.Single(recent.DropDownItems);
 				}
+			}
+		}
+
+		[Fact]
+		public void ListItemsDoNothingWithNoWindowOpen()
+		{
+			using (MainForm main = Start())
+			{
+				string[] items = { "mnuFilter", "mnuSort", "mnuFind", "mnuColumns", "mnuExport" };
+				Assert.Empty(Dialogs.Answer(() => Array.ForEach(items, item => Dialogs.Menu(main, item).PerformClick()), DialogResult.Cancel));
+				Assert.Empty(main.OwnedForms);
 			}
 		}
 	}
