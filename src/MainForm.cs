@@ -87,7 +87,7 @@ namespace LogViewer
 			}
 			child.Text = string.Join(", ", opened);
 			child.ParseEvents(new EventList());
-			child.ShowSeconds(mnuShowSeconds.Checked);
+			ApplyShowSeconds(child);
 		}
 
 		/// <summary>
@@ -185,7 +185,7 @@ namespace LogViewer
 			child.Text = "Clipboard";
 			child.Show();
 			child.PasteEvents(child.DynamicallyAddTabsForEachFileOpened("Clipboard"));
-			child.ShowSeconds(mnuShowSeconds.Checked);
+			ApplyShowSeconds(child);
 		}
 
 		void MnuEditRecentClick(object sender, EventArgs e)
@@ -288,6 +288,18 @@ namespace LogViewer
 				{
 					list.ColumnList = new ColumnDetails(chosen);
 				}
+			}
+		}
+
+		/// <summary>
+		/// A new window already shows timestamps without seconds, so it is redrawn only when they
+		/// are on.
+		/// </summary>
+		private void ApplyShowSeconds(EventListForm child)
+		{
+			if (mnuShowSeconds.Checked)
+			{
+				child.ShowSeconds(true);
 			}
 		}
 
