@@ -138,7 +138,8 @@ namespace LogViewer
             // read all elements within the event until we reach an error or the end
             while (reader.Read())
             {
-                if (reader.NodeType == XmlNodeType.Element)
+                // An empty element has no content to read, so it keeps its default.
+                if (reader.NodeType == XmlNodeType.Element && !reader.IsEmptyElement)
                 {
                     if (reader.LocalName.Equals("message"))
                     {

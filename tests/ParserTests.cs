@@ -89,13 +89,14 @@ namespace LogViewer.Tests
 		}
 
 		[Fact]
-		public void UnknownLevelsAndTimestampsFallBack()
+		public void UnknownLevelsTimestampsAndEmptyElementsFallBack()
 		{
 			var events = new EventList();
-			new LogFileParser().AddParsedEvents(events,
+			Assert.True(new LogFileParser().AddParsedEvents(events,
 				"<log4j:event timestamp=\"soon\" level=\"TRACE\"><log4j:message>m</log4j:message></log4j:event>" +
-				"<log4j:event level=\"warn\"><log4j:message>m</log4j:message></log4j:event>", null, null);
+				"<log4j:event level=\"warn\"><log4j:message/><log4j:NDC>n</log4j:NDC></log4j:event>", null, null));
 			Assert.Equal(new[] { "Unknown", "Warn" }, events.Select(e => e.Level.ToString()));
+			Assert.Equal(new[] { "", "n" }, new[] { events[1].Message, events[1].Ndc });
 			Assert.All(events, e => Assert.Equal(DateTime.MinValue, e.Timestamp));
 		}
 
