@@ -131,9 +131,10 @@ namespace LogViewer
 					return;
 				}
 				
+				ClearAll();
 				int count = 0;
 				// The first key fills row one, and so on. Keys after the third are dropped. Rows
-				// with no key from value keep their current state.
+				// with no key from value are reset.
 				foreach (ISingleEventSorter sorter in value)
 				{
 					SetSorter(sorter, controls[count]);

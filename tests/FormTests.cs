@@ -83,6 +83,10 @@ namespace LogViewer.Tests
 				Assert.True(Dialogs.Control<ComboBox>(form, "drpSort3").Enabled);
 				Assert.Equal(new[] { "MessageSorter True", "DateSorter False" },
 					form.EventSorter.Select(s => s.GetType().Name + " " + s.Descending));
+				sorter = new EventSorter();
+				sorter.AddSorter(new LevelSorter());
+				form.EventSorter = sorter;
+				Assert.IsType<LevelSorter>(Assert.Single(form.EventSorter));
 
 				form.EventSorter = null;
 				Assert.Empty(form.EventSorter);
