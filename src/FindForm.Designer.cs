@@ -78,6 +78,7 @@ namespace LogViewer
 			this.chkSearchDirectory.TabIndex = 4;
 			this.chkSearchDirectory.Text = "Search Directory...";
 			this.chkSearchDirectory.UseVisualStyleBackColor = true;
+			this.chkSearchDirectory.CheckedChanged += new System.EventHandler(this.ChkSearchDirectoryCheckedChanged);
 			// 
 			// lnkSearchDirectory
 			// 

@@ -55,6 +55,11 @@ namespace LogViewer
 					mainForm.Find(txtFind.Text);
 		}
 		
+		void ChkSearchDirectoryCheckedChanged(object sender, EventArgs e)
+		{
+			SetSearchDir(chkSearchDirectory.Checked);
+		}
+		
 		void lnkSearchDirectory_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
 		{
 			SelectDirectory();
