@@ -215,6 +215,7 @@ namespace LogViewer
 				startDate = dtf.Date;
 				lnkStartDate.Text = startDate.ToString("dd MMM yyyy HH:mm");
 			}
+			dtf.Dispose();
 		}
 		
 		void LnkEndDateLinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
@@ -227,6 +228,7 @@ namespace LogViewer
 				endDate = dtf.Date;
 				lnkEndDate.Text = endDate.ToString("dd MMM yyyy HH:mm");
 			}
+			dtf.Dispose();
 		}
 		
 		void BtnApplyClick(object sender, EventArgs e)
