@@ -61,8 +61,7 @@ namespace LogViewer
 			get { return filter; }
 			set
 			{
-				filter = value;
-				UpdateDisplay();
+				Filter(value);
 			}
 		}
 
@@ -71,8 +70,7 @@ namespace LogViewer
 			get { return sorter; }
 			set
 			{
-				sorter = value;
-				UpdateDisplay();
+				Sort(value);
 			}
 		}
 
@@ -349,8 +347,8 @@ namespace LogViewer
 		public void Sort(EventSorter srtr)
 		{
 			sorter = srtr;
-			// Sorts the currently displayed list in place.
-			eventList.Sort(sorter);
+			// Sorts the currently displayed list in place, when there is one.
+			eventList?.Sort(sorter);
 			UpdateDisplay();
 		}
 
@@ -532,6 +530,11 @@ namespace LogViewer
 			else if (e.Delta < 0)
 			{
 				lstEvents.FirstDisplayedScrollingRowIndex = Math.Min(lstEvents.RowCount - 1, firstRowScroll + scrollRows);
+			}
+			// The grid would scroll again by itself unless told the wheel is handled.
+			if (e is HandledMouseEventArgs)
+			{
+				((HandledMouseEventArgs)e).Handled = true;
 			}
 		}
 

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -93,6 +94,46 @@ namespace LogViewer.Tests
 			Dialogs.Control<TextBox>(form, "txtFind").Text = "";
 			Dialogs.Control<Button>(form, "btnFind").PerformClick();
 			Assert.Equal(2, grid.CurrentRow.Index);
+
+			var searchDirectory = Dialogs.Control<CheckBox>(form, "chkSearchDirectory");
+			var link = Dialogs.Control<LinkLabel>(form, "lnkSearchDirectory");
+			Assert.Single(Dialogs.Answer(() => searchDirectory.Checked = true, dialog =>
+			{
+				var folders = dialog.Controls.OfType<TreeView>().Single();
+				folders.SelectedNode = folders.Nodes[0];
+				dialog.Controls.OfType<Button>().Single(button => button.Text == "OK").PerformClick();
+			}));
+			Assert.True(link.Enabled);
+			Assert.True(Path.IsPathRooted(link.Text), link.Text);
+			searchDirectory.Checked = false;
+			Assert.Equal("[none]", link.Text);
+		}
+
+		[Fact]
+		public void FilterAndSorterSetOnAWindowApplyToItsRows()
+		{
+			var filter = new EventFilter();
+			filter.AddFilter(new ContainsFilter("alpha"));
+			first.EventFilter = filter;
+			Assert.Equal(new[] { "alpha one", "alpha three" }, Dialogs.Messages(first));
+			var sorter = new EventSorter();
+			sorter.AddSorter(new DateSorter(true));
+			first.Sorter = sorter;
+			Assert.Equal(new[] { "alpha three", "alpha one" }, Dialogs.Messages(first));
+		}
+
+		[Fact]
+		public void AHeaderDoubleClickSortsByItsColumnEvenInAnEmptyWindow()
+		{
+			var empty = new EventListForm(main);
+			empty.Show();
+			foreach (EventListForm list in new[] { empty, first })
+			{
+				typeof(DataGridView).GetMethod("OnColumnHeaderMouseDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Grid(list),
+					new object[] { new DataGridViewCellMouseEventArgs(2, -1, 0, 0, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0)) });
+			}
+			Assert.IsType<MessageSorter>(empty.Sorter.Single());
+			Assert.Equal(new[] { "aaa", "alpha one", "alpha three", "beta two" }, Dialogs.Messages(first));
 		}
 
 		[Fact]
