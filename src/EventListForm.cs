@@ -264,7 +264,8 @@ namespace LogViewer
 						else
 						{
 							// An error occurred. Show the dialog and then go to that location in the text
-							GotoPosition((RichTextBox)control, tabPage, parser.ErrorLine, parser.ErrorPosition);
+							// (the parser counts lines and positions from 1, GotoPosition from 0)
+							GotoPosition((RichTextBox)control, tabPage, parser.ErrorLine - 1, parser.ErrorPosition - 1);
 
 							string errString;
 							StringBuilder eBuffer = new StringBuilder();

@@ -90,7 +90,7 @@ namespace LogViewer.Tests
 			using (var logs = new Logs())
 			using (MainForm main = Start())
 			{
-				string bad = logs.Write("bad.log", Logs.Event("INFO", "ok") + "<log4j:event>\n<log4j:message>x</log4j:mess>");
+				string bad = logs.Write("bad.log", Logs.Event("INFO", "ok") + "<log4j:event>\n<log4j:message>x</log4j:mess>\n</log4j:event>");
 				Assert.Equal(new[] { "Error parsing log file" }, Dialogs.Answer(() => main.OpenFiles(new[] { bad }), DialogResult.OK));
 				EventListForm list = Assert.Single(main.MdiChildren.OfType<EventListForm>());
 				TabControl tabs = Dialogs.Control<TabControl>(list, "formTabs");
