@@ -168,6 +168,8 @@ namespace LogViewer
 					return;
 				}
 				
+				// Kinds absent from value are shown empty, not left from an earlier filter.
+				DisplayEmptyFilter();
 				DisplayFilter(value.Filter);
 			}
 		}

@@ -62,6 +62,9 @@ namespace LogViewer.Tests
 				form.Filter = filter;
 				Assert.Equal(Describe(filter), Describe(form.Filter));
 				Assert.Equal("15 Nov 2023 22:15", Dialogs.Control<LinkLabel>(form, "lnkEndDate").Text);
+				var content = new EventFilter(new ContainsFilter("y"));
+				form.Filter = content;
+				Assert.Equal(Describe(content), Describe(form.Filter));
 
 				form.Filter = null;
 				Assert.Null(form.Filter.Filter);
