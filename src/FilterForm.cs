@@ -162,14 +162,13 @@ namespace LogViewer
 			}
 			set
 			{
+				// Kinds absent from value are shown empty, not left from an earlier filter.
+				DisplayEmptyFilter();
 				if(value==null)
 				{
-					DisplayEmptyFilter();
 					return;
 				}
 				
-				// Kinds absent from value are shown empty, not left from an earlier filter.
-				DisplayEmptyFilter();
 				DisplayFilter(value.Filter);
 			}
 		}

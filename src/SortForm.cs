@@ -124,17 +124,15 @@ namespace LogViewer
 				return result;
 			}
 			set {
-				// Null resets every row.
+				// Every row is reset first; null leaves it so.
+				ClearAll();
 				if (value == null)
 				{
-					ClearAll();
 					return;
 				}
 				
-				ClearAll();
 				int count = 0;
-				// The first key fills row one, and so on. Keys after the third are dropped. Rows
-				// with no key from value are reset.
+				// The first key fills row one, and so on. Keys after the third are dropped.
 				foreach (ISingleEventSorter sorter in value)
 				{
 					SetSorter(sorter, controls[count]);
