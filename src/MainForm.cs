@@ -85,6 +85,7 @@ namespace LogViewer
 				child.Close();
 				return;
 			}
+			SaveRecentFiles();
 			child.Text = string.Join(", ", opened);
 			child.ParseEvents(new EventList());
 			ApplyShowSeconds(child);
@@ -153,7 +154,6 @@ namespace LogViewer
 		{
 			RecentFiles.Remove(path);
 			RecentFiles.Add(path);
-			SaveRecentFiles();
 		}
 
 		private void SaveRecentFiles()
