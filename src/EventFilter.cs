@@ -99,16 +99,16 @@ namespace LogViewer
     public class LevelFilter : ISingleFilter
     {
         private readonly Level level;
-        private readonly bool showLower = true;
+        private readonly bool showHigher = true;
 
         public LevelFilter(Level lvl) : this(lvl, true)
         {
         }
 
-        public LevelFilter(Level lvl, bool rest)
+        public LevelFilter(Level lvl, bool showHigher)
         {
             this.level = lvl;
-            this.showLower = rest;
+            this.showHigher = showHigher;
         }
 
         public Level Level
@@ -116,18 +116,18 @@ namespace LogViewer
             get { return level; }
         }
 
-        public bool ShowLowerLevels
+        public bool ShowHigherLevels
         {
-            get { return showLower; }
+            get { return showHigher; }
         }
 
         public bool Matches(LogEvent evt)
         {
             if (evt == null)
                 return false;
-            // With showLower, any level whose number is equal or higher passes; otherwise only an
+            // With showHigher, any level whose number is equal or higher passes; otherwise only an
             // exact match passes.
-            return (showLower) ? ((int) evt.Level >= (int) level) : evt.Level == level;
+            return (showHigher) ? (evt.Level >= level) : evt.Level == level;
         }
     }
 

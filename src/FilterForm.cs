@@ -88,7 +88,7 @@ namespace LogViewer
 			else if(filter is LevelFilter)
 			{
 				LevelFilter f = (LevelFilter)filter;
-				if(f.ShowLowerLevels)
+				if(f.ShowHigherLevels)
 					rbRest.Checked = true;
 				else
 					rbOnly.Checked = true;

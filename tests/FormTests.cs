@@ -24,7 +24,7 @@ namespace LogViewer.Tests
 		{
 			return string.Join("; ", Leaves(filter.Filter).Select(f =>
 				f is DateFilter ? "date " + ((DateFilter)f).StartDate + " " + ((DateFilter)f).EndDate
-				: f is LevelFilter ? "level " + ((LevelFilter)f).Level + " " + ((LevelFilter)f).ShowLowerLevels
+				: f is LevelFilter ? "level " + ((LevelFilter)f).Level + " " + ((LevelFilter)f).ShowHigherLevels
 				: f.GetType().Name + " " + ((ContentFilter)f).Text + " " + ((ContentFilter)f).CaseSensitive));
 		}
 
