@@ -91,7 +91,7 @@ namespace LogViewer
             {
                 // Example: "1000" ms gives 1000 * 10000 ticks past the epoch, i.e. 1970-01-01
                 // 00:00:01.
-                Timestamp = new DateTime(stamp*10000 + ZeroOffset);
+                Timestamp = new DateTime(stamp*TimeSpan.TicksPerMillisecond + ZeroOffset);
             }
             else
             {
@@ -173,7 +173,7 @@ namespace LogViewer
         {
             // Inverse of the timestamp parse; a default MinValue timestamp gives a large negative
             // number here, not zero.
-            get { return (Timestamp.Ticks - ZeroOffset)/10000; }
+            get { return (Timestamp.Ticks - ZeroOffset)/TimeSpan.TicksPerMillisecond; }
         }
 
         public Level Level { get; private set; }
@@ -212,10 +212,10 @@ namespace LogViewer
         {
             // Matches by local name and namespace, so an element with the right name in another
             // namespace is ignored.
-            XmlElement attr = elem[name, nameSpace];
-            if (attr != null)
+            XmlElement child = elem[name, nameSpace];
+            if (child != null)
             {
-                return attr.InnerText;
+                return child.InnerText;
             }
             return null;
         }
