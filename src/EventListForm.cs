@@ -267,7 +267,6 @@ namespace LogViewer
 							// (the parser counts lines and positions from 1, GotoPosition from 0)
 							GotoPosition((RichTextBox)control, tabPage, parser.ErrorLine - 1, parser.ErrorPosition - 1);
 
-							string errString;
 							StringBuilder eBuffer = new StringBuilder();
 							if (parser.Errors == null || parser.Errors.Count == 0)
 							{
@@ -289,8 +288,7 @@ namespace LogViewer
 									eBuffer.Append("\n");
 								}
 							}
-							errString = eBuffer.ToString();
-							MessageBox.Show(errString, "Error parsing log file", MessageBoxButtons.OK, MessageBoxIcon.Error);
+							MessageBox.Show(eBuffer.ToString(), "Error parsing log file", MessageBoxButtons.OK, MessageBoxIcon.Error);
 						}
 					}
 				}
@@ -383,8 +381,7 @@ namespace LogViewer
 		// Always resize the column if possible. Note that with min and max col widths this isn't guaranteed to work.
 		private void LstEventsColumnDividerDoubleClick(object sender, DataGridViewColumnDividerDoubleClickEventArgs e)
 		{
-			int colIdx = e.ColumnIndex;
-			lstEvents.Columns[colIdx].AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
+			lstEvents.Columns[e.ColumnIndex].AutoSizeMode = DataGridViewAutoSizeColumnMode.AllCells;
 			UpdateDisplay();
 		}
 
@@ -413,9 +410,7 @@ namespace LogViewer
 
 		private void LstEventsColumnHeaderMouseDoubleClick(object sender, DataGridViewCellMouseEventArgs e)
 		{
-			int colIdx = e.ColumnIndex;
-			DataGridViewColumn column = lstEvents.Columns[colIdx];
-			string columnName = column.DataPropertyName;
+			string columnName = lstEvents.Columns[e.ColumnIndex].DataPropertyName;
 			// Double-clicking a column header makes that column the primary sort key.
 			// Double-clicking the same header again reverses it.
 			if (sorter == null)
@@ -474,9 +469,8 @@ namespace LogViewer
 		/// </summary>
 		private void LstEventsColumnWidthChanged(object sender, DataGridViewColumnEventArgs e)
 		{
-			DataGridViewColumn column = e.Column;
-			Columns colEnum = (Columns)Enum.Parse(typeof(Columns), column.DataPropertyName);
-			columns.SetColumnWidth(colEnum, column.Width);
+			Columns colEnum = (Columns)Enum.Parse(typeof(Columns), e.Column.DataPropertyName);
+			columns.SetColumnWidth(colEnum, e.Column.Width);
 		}
 
 		public void PasteEvents(RichTextBox textBox)
@@ -533,9 +527,9 @@ namespace LogViewer
 				lstEvents.FirstDisplayedScrollingRowIndex = Math.Min(lstEvents.RowCount - 1, firstRowScroll + scrollRows);
 			}
 			// The grid would scroll again by itself unless told the wheel is handled.
-			if (e is HandledMouseEventArgs)
+			if (e is HandledMouseEventArgs handledEvent)
 			{
-				((HandledMouseEventArgs)e).Handled = true;
+				handledEvent.Handled = true;
 			}
 		}
 
