@@ -194,11 +194,11 @@ namespace LogViewer
 		/// <param name="columns"></param>
 		public void ExportToClipboard(EventList events, ColumnDetails columns)
 		{
-			object ExportObject = this.ExportToObject(events, columns);
+			byte[] exportBytes = this.ExportToObject(events, columns) as byte[];
 		    // Nothing is placed on the clipboard when the export is empty.
-		    if (!(ExportObject is byte[]) || (ExportObject as byte[]).Length <= 0) return;
+		    if (exportBytes == null || exportBytes.Length <= 0) return;
 
-		    MemoryStream stream = new MemoryStream(ExportObject as byte[]);
+		    MemoryStream stream = new MemoryStream(exportBytes);
 
 			// Windows Forms Clipboard
 			Clipboard.SetData(DataFormats.CommaSeparatedValue, stream);
