@@ -82,10 +82,7 @@ namespace LogViewer
         void BtnSelInvertClick(object sender, EventArgs e)
         {
             for (int i = 0; i < recentItems.Items.Count; i++)
-            {
-                bool current = recentItems.GetItemChecked(i);
-                recentItems.SetItemChecked(i, !current);
-            }
+                recentItems.SetItemChecked(i, !recentItems.GetItemChecked(i));
         }
         void BtnRemoveClick(object sender, EventArgs e)
         {
@@ -100,10 +97,7 @@ namespace LogViewer
                 toDelete[pos++] = i;
             // Removing from the highest index down keeps the remaining stored indices valid.
             for (pos = toDelete.Length-1; pos >= 0; pos--)
-            {
-                int i = toDelete[pos];
-                recentItems.Items.RemoveAt(i);
-            }
+                recentItems.Items.RemoveAt(toDelete[pos]);
             changed = true;
             Refresh();
         }
