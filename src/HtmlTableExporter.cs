@@ -69,22 +69,22 @@ namespace LogViewer
 				return "&nbsp;";
 			}
 			text = WebUtility.HtmlEncode(text);
-			int np = text.IndexOf("\n");
-			if (np < 0) {
+			int lineBreak = text.IndexOf("\n");
+			if (lineBreak < 0) {
 				return text;
 			}
-			StringBuilder builder = new StringBuilder(text.Substring(0, np));
-			int op;
+			StringBuilder builder = new StringBuilder(text.Substring(0, lineBreak));
+			int lineStart;
 			do {
 				builder.Append("<br/>");
-				op = np + 1;
-				np = text.IndexOf("\n", op);
-				if (np > op) {
-					builder.Append(text.Substring(op, np - op));
+				lineStart = lineBreak + 1;
+				lineBreak = text.IndexOf("\n", lineStart);
+				if (lineBreak > lineStart) {
+					builder.Append(text.Substring(lineStart, lineBreak - lineStart));
 				}
-			} while (np > 0);
-			if (op < text.Length) {
-				builder.Append(text.Substring(op));
+			} while (lineBreak > 0);
+			if (lineStart < text.Length) {
+				builder.Append(text.Substring(lineStart));
 			}
 			return builder.ToString();
 		}
